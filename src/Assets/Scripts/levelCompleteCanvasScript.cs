@@ -91,7 +91,7 @@ public class levelCompleteCanvasScript : MonoBehaviour {
 	public void setStars(){
 		levelTime = levelTimer.GetComponent<LevelTimerScript>().levelTime;
 		
-		Sprite allStarOn = star2.GetComponent<Image>().sprite;
+		Sprite allStarOn = star1.GetComponent<Image>().sprite;
 		Sprite noStarOn = star1.GetComponent<Image>().sprite;
 		
 		twoStarsText = GameObject.Find("twoStarsText");
