@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Advertisements;
 
 public class AdsManagerScript : MonoBehaviour
 {
@@ -14,9 +15,26 @@ public class AdsManagerScript : MonoBehaviour
 		}
 	}
 	public void ShowAd() {
+		if (Advertisement.IsReady()) {
+			ShowOptions options = new ShowOptions();
+			options.resultCallback = HandleShowResult;
+			Advertisement.Show(options);
+		} else {
+			lastAdStatus = 2;
+			lastAdTime = Time.time;
+		}
+	}
+
+	void HandleShowResult(ShowResult result) {
+		if (result == ShowResult.Failed) {
+			lastAdStatus = 2;
+		} else {
+			lastAdStatus = 1;
+		}
+		lastAdTime = Time.time;
 	}
 
 	public bool adReady() {
-		return false;
+		return Advertisement.IsReady();
 	}
 }

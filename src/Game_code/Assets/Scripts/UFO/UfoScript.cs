@@ -220,6 +220,13 @@ public class UfoScript : MonoBehaviour
 
     public void deathShowAd()
     {
+        if (CrossSceneScript.crossSceneDataControl.adsEnabled && AdsManagerScript.adsControl.adReady() &&
+            CrossSceneScript.crossSceneDataControl.deathCount % CrossSceneScript.crossSceneDataControl.adsDisplayDeathsCounter == 0)
+        {
+            deathAdPanel.SetActive(true);
+            deathAdScreen.GetComponent<DeathAdCanvasScript>().hideButtons();
+            deathAdScreen.GetComponent<DeathAdCanvasScript>().showButtonsAfter(2f);
+        }
     }
 
 
