@@ -3,7 +3,7 @@ using Xunit;
 
 public class AdsTests : GameTest
 {
-    // Slides off the pad and falls to the floor, then waits past the ad's moment.
+    // Slides along the pad faster than 5, a crash, then waits past the ad's moment.
     void crash() {
         int deaths = cross.deathCount;
         run("hold right 70");

@@ -130,7 +130,10 @@ public class LevelTests : GameTest
     [Fact]
     public void crashingIntoAWallExplodesCountsTheDeathAndOpensTheDeathScreen() {
         start();
-        run("click btnPlay", "hold right 70", "frames 120");
+        run("click btnPlay");
+        fly(-25, 2, 400, 6);
+        run("frames 60");
+        Assert.True(body.position.x < -17);
         Assert.True(find("Ufo1").GetComponent<Animator>().GetBool("collision"));
         Assert.Equal(1, cross.deathCount);
         Assert.Equal(1, saved().totalDeathCount);
@@ -141,7 +144,8 @@ public class LevelTests : GameTest
         Assert.Equal("1", text("deathCount"));
         run("click deathBtnReplay");
         Assert.Null(find("deathPanel"));
-        run("hold right 70", "frames 120", "click deathBtnLevels");
+        fly(-25, 2, 400, 6);
+        run("frames 60", "click deathBtnLevels");
         Assert.Equal("ufoLevels", scene);
         Assert.Equal(2, cross.totalDeathCount);
     }
