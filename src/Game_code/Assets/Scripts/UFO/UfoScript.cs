@@ -207,6 +207,7 @@ public class UfoScript : MonoBehaviour
         
          Invoke("deathShowAd", 0.5f);
          Invoke("showDeathScreen", 0.9f);
+         if (!exploreMode) { CrossSceneScript.crossSceneDataControl.syvezoStatsPlayPost(false, levelStartStars); }
 
     }
 
@@ -261,6 +262,7 @@ public class UfoScript : MonoBehaviour
               {
                       levelNewRecord.SetActive(false);
               }
+              CrossSceneScript.crossSceneDataControl.syvezoStatsPlayPost(true, levelStartStars);
           }
 
           levelCompletePanel.SetActive(true);
