@@ -51,9 +51,6 @@ public class LevelTests : GameTest
         Assert.Equal("0", text("deathCount"));
         Assert.EndsWith(" FPS", text("fpsText"));
         Assert.True(find("fuel_mask").GetComponent<RectTransform>().anchoredPosition.x < 15);
-        Vector3 camera = find("MainCamera").transform.position;
-        Assert.InRange(camera.x, -20 + 8.8f, 40 - 8.8f);
-        Assert.InRange(camera.y, -6 + 5, 26 - 5);
     }
 
     [Fact]
@@ -80,6 +77,7 @@ public class LevelTests : GameTest
         start();
         run("click btnPlay");
         fly(12, 3, 240, 6);
+        Assert.InRange(find("MainCamera").transform.position.x, 9, 15);
         fly(12, 0.75f, 300, 2);
         Assert.NotNull(find("levelCompletePanel"));
         Assert.NotNull(find("LevelNewRecord"));
@@ -134,6 +132,7 @@ public class LevelTests : GameTest
         fly(-25, 2, 400, 6);
         run("frames 60");
         Assert.True(body.position.x < -17);
+        Assert.Equal(-20 + 5 * 1280 / 720f, find("MainCamera").transform.position.x, 0.01f);
         Assert.True(find("Ufo1").GetComponent<Animator>().GetBool("collision"));
         Assert.Equal(1, cross.deathCount);
         Assert.Equal(1, saved().totalDeathCount);
