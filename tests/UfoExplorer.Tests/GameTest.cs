@@ -61,6 +61,12 @@ public abstract class GameTest : IDisposable
         Engine.keys.Clear();
     }
 
+    // Flies over to the blue pad and lands on it slowly.
+    protected void landOnTheBluePad() {
+        fly(12, 3, 240, 6);
+        fly(12, 0.75f, 300, 2);
+    }
+
     public void Dispose() {
         string[] exceptions = Engine.exceptions.Select(e => e.ToString()).ToArray();
         Engine.Reset();

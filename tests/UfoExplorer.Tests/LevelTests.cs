@@ -103,8 +103,7 @@ public class LevelTests : GameTest
     [InlineData(105, "ufoXnet")]
     public void continueGoesToTheLevelsWhenTheNextIsLockedAndToXnetAfterTheLast(int level, string next) {
         play(level);
-        fly(12, 3, 240, 6);
-        fly(12, 0.75f, 300, 2);
+        landOnTheBluePad();
         run("click btnContinue");
         Assert.Equal(next, scene);
     }
@@ -112,14 +111,12 @@ public class LevelTests : GameTest
     [Fact]
     public void replayAndLevelsFromTheCompletedLevel() {
         play(2);
-        fly(12, 3, 240, 6);
-        fly(12, 0.75f, 300, 2);
+        landOnTheBluePad();
         run("click btnReplay");
         Assert.Equal("ufoLevel2", scene);
         Assert.Null(find("levelCompletePanel"));
         Assert.NotEqual("--", text("levelRecordTime"));
-        fly(12, 3, 240, 6);
-        fly(12, 0.75f, 300, 2);
+        landOnTheBluePad();
         Assert.Equal(2, cross.levelsList[1, 4]);
         run("click btnLevels");
         Assert.Equal("ufoLevels", scene);
@@ -264,8 +261,7 @@ public class LevelTests : GameTest
         run("scene ufoLevelExplore1", "frames 30");
         Assert.Equal("Xplore", text("levelIndicator"));
         Assert.Equal("", text("levelRecordTime"));
-        fly(12, 3, 240, 6);
-        fly(12, 0.75f, 300, 2);
+        landOnTheBluePad();
         Assert.NotNull(find("levelCompletePanel"));
         Assert.Equal("starGold", sprite("star2"));
         Assert.Equal("starGold", sprite("star3"));

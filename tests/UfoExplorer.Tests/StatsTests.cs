@@ -18,8 +18,7 @@ public class StatsTests : GameTest
             Assert.Equal("1", play["levelStartStars"]);
             Assert.Equal(ufo.fuel.ToString(), play["fuel"]);
             run("click deathBtnReplay");
-            fly(12, 3, 240, 6);
-            fly(12, 0.75f, 300, 2);
+            landOnTheBluePad();
             Assert.True(stats.plays.TryTake(out play, 10000));
             Assert.Equal("1", play["landed"]);
             Assert.Equal("1", play["levelStartStars"]);
