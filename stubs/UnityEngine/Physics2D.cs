@@ -72,11 +72,12 @@ namespace UnityEngine
             foreach (Rigidbody2D body in active.SelectMany(o => o.GetComponents<Rigidbody2D>())) body.integrate(dt);
 
             Collider2D[] colliders = active.SelectMany(o => o.GetComponents<Collider2D>()).Where(c => c.enabled).ToArray();
+            Rigidbody2D[] bodies = colliders.Select(c => c.attachedRigidbody).ToArray();
             var touching = new List<(Collider2D, Collider2D, bool)>();
             for (int i = 0; i < colliders.Length; i++) {
                 for (int j = i + 1; j < colliders.Length; j++) {
                     Collider2D a = colliders[i], b = colliders[j];
-                    Rigidbody2D bodyA = a.attachedRigidbody, bodyB = b.attachedRigidbody;
+                    Rigidbody2D bodyA = bodies[i], bodyB = bodies[j];
                     if ((bodyA == null && bodyB == null) || bodyA == bodyB) continue;
                     Bounds boxA = a.bounds, boxB = b.bounds;
                     float overlapX = Math.Min(boxA.max.x, boxB.max.x) - Math.Max(boxA.min.x, boxB.min.x);
