@@ -35,14 +35,17 @@ public static class Host
                 break;
             case "hold":
                 KeyCode[] keys = words[1].Split('+').Select(key).ToArray();
+                int held = int.Parse(words[2]);
                 Engine.keys.UnionWith(keys);
-                frames(int.Parse(words[2]));
+                frames(held);
                 Engine.keys.Clear();
                 frames(1);
                 break;
             case "touch":
-                Engine.touches.Add(new Vector2(float.Parse(words[1]), float.Parse(words[2])));
-                frames(int.Parse(words[3]));
+                Vector2 point = new Vector2(float.Parse(words[1]), float.Parse(words[2]));
+                int touched = int.Parse(words[3]);
+                Engine.touches.Add(point);
+                frames(touched);
                 Engine.touches.Clear();
                 break;
             case "click":
@@ -57,13 +60,22 @@ public static class Host
                 }
                 break;
             case "slide":
-                find<Slider>(words[1]).value = float.Parse(words[2]);
-                frames(2);
+                Slider slider = find<Slider>(words[1]);
+                if (slider == null) {
+                    Console.WriteLine("no slider " + words[1] + " on the screen");
+                } else {
+                    slider.value = float.Parse(words[2]);
+                    frames(2);
+                }
                 break;
             case "toggle":
                 Toggle toggle = find<Toggle>(words[1]);
-                toggle.isOn = !toggle.isOn;
-                frames(2);
+                if (toggle == null) {
+                    Console.WriteLine("no toggle " + words[1] + " on the screen");
+                } else {
+                    toggle.isOn = !toggle.isOn;
+                    frames(2);
+                }
                 break;
             case "scene":
                 SceneManager.LoadScene(words[1]);

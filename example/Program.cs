@@ -14,7 +14,12 @@ public static class Program
             Console.WriteLine("UFO Explorer. Saves in " + dataPath + ". " + Host.help);
             string line;
             while (!Host.quit && (line = Console.ReadLine()) != null) {
-                Host.execute(line);
+                try {
+                    Host.execute(line);
+                } catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException) {
+                    // A mistyped command is answered in a line and the game goes on.
+                    Console.WriteLine(e is IndexOutOfRangeException ? Host.help : e.Message);
+                }
             }
         }
     }
