@@ -249,7 +249,7 @@ public static class Scenes
         gun.turretWrapper = turretWrapper;
         gun.turretHead = add("turretHead", turretWrapper);
         gun.turretBase = add("turretBase", turret);
-        gun.rateOfFire = 1;
+        gun.rateOfFire = 2;
         gun.firstShotDelay = 1;
         gun.bulletSpeed = 0.35f;
 

@@ -28,6 +28,7 @@ public class turretScript : MonoBehaviour {
 	
     public void fire()
     {
+        transform.position = new Vector3(bulletStartX, bulletStartY, 0);
         this.gameObject.SetActive(true);
         bulletActive = true;
     }

@@ -174,6 +174,18 @@ public class LevelTests : GameTest
     }
 
     [Fact]
+    public void aBulletThatHitsNothingIsFiredAgainFromTheTurret() {
+        start();
+        run("click btnPlay");
+        // With no floor under the turret the first shot misses; the next one starts at the turret.
+        find("col1").SetActive(false);
+        run("frames 150");
+        Assert.True(find("bullet").transform.position.y < -5.5f);
+        run("frames 35");
+        Assert.InRange(find("bullet").transform.position.y, 17, 20);
+    }
+
+    [Fact]
     public void theFuelUpZoneRefuelsAndSetsTheCheckpointToReplayFrom() {
         start();
         run("click btnPlay");
