@@ -219,7 +219,7 @@ public static class Scenes
 
         BlackHoleScript blackHole = blackHoleCogs(add("blackHole", null, -12, 3)).AddComponent<BlackHoleScript>();
         blackHole.pullDistance = 5;
-        blackHole.forceMultiplier = 60;
+        blackHole.forceMultiplier = 100;
         blackHole.rotateTop = blackHole.rotateCenter = blackHole.rotateBottom = true;
         blackHole.rotationSpeedTop = 1;
         blackHole.rotationSpeedCenter = -2;

@@ -234,8 +234,11 @@ public class LevelTests : GameTest
         fly(-6, 4, 300);
         Assert.True(body.velocity.magnitude < 1);
         Assert.Equal(0, body.velocity.x, 0.2f);
+        // At the edge of its pull distance the pull is weak, and it grows with the square of nearness.
         fly(-7.5f, 4, 120);
-        Assert.True(body.position.x < -9.5f);
+        Assert.Equal(-7.5f, body.position.x, 0.2f);
+        fly(-10.5f, 4, 120);
+        Assert.True(body.position.x < -11.5f);
     }
 
     [Fact]

@@ -28,7 +28,7 @@ public class BlackHoleScript : MonoBehaviour
 	void FixedUpdate () {
 		distance = Vector3.Distance (ufo.transform.position, transform.position);	// calculate distance between BH and ufo
         if (distance <= pullDistance) {												// check if ufo inside BH area
-			bhforce = forceMultiplier / distance * distance;						// calculate force
+			bhforce = forceMultiplier / (distance * distance);						// calculate force
 			uforb.AddForce((transform.position-ufo.transform.position).normalized*bhforce);
 
 
