@@ -246,9 +246,9 @@ public class CrossSceneScript : MonoBehaviour {
         for (int i = 0; i < totalLevels; i++) {
             int levelGroup = i / 5;
             int levelNum = ((levelGroup + 1) * 5);
-            int levelGroupCostumeStars = (levelGroup * 5) + ((levelGroup * levelGroup) / 4) + Mathf.RoundToInt(levelGroup * 1.5f);
+            int levelGroupUnlockStars = (levelGroup * 5) + ((levelGroup * levelGroup) / 4) + Mathf.RoundToInt(levelGroup * 1.5f);
 
-            if (starsWon < levelGroupCostumeStars) {
+            if (starsWon < levelGroupUnlockStars) {
                 break;
             }
 
@@ -350,11 +350,11 @@ public class CrossSceneScript : MonoBehaviour {
             GetComponent<AudioSource>().Play();
         }
 
-        UfoInvertControls file2 = new UfoInvertControls();
+        UfoInvertControls ifile = new UfoInvertControls();
         if (File.Exists(Application.persistentDataPath + "/ufoInvC.dat")) {
             FileStream file = File.Open(Application.persistentDataPath + "/ufoInvC.dat", FileMode.Open);
-            file2 = (UfoInvertControls)bf.Deserialize(file);
-            invertControls = file2.invertControls;
+            ifile = (UfoInvertControls)bf.Deserialize(file);
+            invertControls = ifile.invertControls;
             file.Close();
         }
     }
