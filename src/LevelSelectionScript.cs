@@ -267,8 +267,8 @@ public class LevelSelectionScript : MonoBehaviour {
     {
         int minutes = (int)decimal.Floor(timeInSeconds / 60);
         int seconds = ((int)decimal.Floor(timeInSeconds)) % 60;
-        int hundreds = (int)decimal.Floor((timeInSeconds - (int)decimal.Floor(timeInSeconds)) * 100);
-        string tempTimeString = seconds + "" + ".";
+        int hundreds = (int)decimal.Floor((timeInSeconds - decimal.Floor(timeInSeconds)) * 100);
+        string tempTimeString = seconds + ".";
         if (hundreds < 10)
         {
             tempTimeString = tempTimeString + "0" + hundreds;

@@ -28,9 +28,9 @@ public class LevelTimerScript : MonoBehaviour {
         }
         minutes = (int)decimal.Floor(levelTime / 60);
         seconds = ((int)decimal.Floor(levelTime)) % 60; 
-        hundreds = (int)decimal.Floor((levelTime - (int)decimal.Floor(levelTime)) * 100);
+        hundreds = (int)decimal.Floor((levelTime - decimal.Floor(levelTime)) * 100);
 
-        levelTimeString = seconds + "" + ".";
+        levelTimeString = seconds + ".";
         if (hundreds < 10)
         {
             levelTimeString = levelTimeString + "0" + hundreds;

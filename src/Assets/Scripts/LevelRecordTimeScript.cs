@@ -35,7 +35,7 @@ public class LevelRecordTimeScript : MonoBehaviour {
 				levelRecordTimeString = minutes + ":" + levelRecordTimeString;
 			}
 			
-			GetComponent<Text>().text = levelRecordTimeString.ToString();
+			GetComponent<Text>().text = levelRecordTimeString;
 		} else {	//No best time
 			GetComponent<Text>().text = "--";
 		}

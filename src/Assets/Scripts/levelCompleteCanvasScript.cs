@@ -147,7 +147,7 @@ public class levelCompleteCanvasScript : MonoBehaviour {
 		//Truncate ms
 		int minutes = (int)decimal.Floor(timeInSeconds/60);
 		int seconds = (int)decimal.Floor(timeInSeconds)%60;
-		int hundreds = (int)decimal.Floor((timeInSeconds-(int)decimal.Floor(timeInSeconds))*100);
+		int hundreds = (int)decimal.Floor((timeInSeconds-decimal.Floor(timeInSeconds))*100);
 		string levelTimeString = seconds + ".";
 		
 		if(hundreds < 10){
