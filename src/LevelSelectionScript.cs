@@ -74,9 +74,9 @@ public class LevelSelectionScript : MonoBehaviour {
         locked2.SetActive(false);
         locked3.SetActive(false);
         pageNumber = CrossSceneScript.crossSceneDataControl.firstUnplayedPlayableLevel / 15 + 1;
-        if (pageNumber > 7)
+        if (pageNumber > numberOfPages)
         {
-            pageNumber = 7;
+            pageNumber = numberOfPages;
         }
         refillLevelButtons();
 	}
@@ -240,10 +240,10 @@ public class LevelSelectionScript : MonoBehaviour {
     void scrollRight ()
     {
         pageNumber++;
-        if (pageNumber == 8)
+        if (pageNumber == numberOfPages + 1)
         {
             btnRight.GetComponent<Button>().interactable = false;
-            pageNumber = 7;
+            pageNumber = numberOfPages;
         }
         btnLeft.GetComponent<Button>().interactable = true;
         refillLevelButtons();
