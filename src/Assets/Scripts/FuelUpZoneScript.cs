@@ -13,12 +13,12 @@ public class FuelUpZoneScript : MonoBehaviour {
 	}
 	
 	void Update () {
-		if(!rotate){	//Rotating point1
+		if(!rotate){
 			if(fuel_outter.GetComponent<SpriteRenderer>().color.a > 0){
 				fuel_outter.GetComponent<SpriteRenderer>().color = new Color(1f,1f,1f,fuel_outter.GetComponent<SpriteRenderer>().color.a - 0.2f);
 			}
 			GetComponent<AudioSource>().volume -= 0.1f;
-		} else {	//Rotating point2
+		} else {
 			rotate = false;
 			if(fuel_outter.GetComponent<SpriteRenderer>().color.a < 1f){
 				fuel_outter.GetComponent<SpriteRenderer>().color = new Color(1f,1f,1f,fuel_outter.GetComponent<SpriteRenderer>().color.a + 0.1f);
